@@ -1,0 +1,9 @@
+/// <summary>
+/// States a bonus ring moves through, from active to fading to destroyed.
+/// </summary>
+public enum BonusRingStates : int
+{
+	IDLE,
+	FADE_OUT,
+	DESTROYED
+}

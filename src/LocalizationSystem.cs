@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+#if WINDOWS_PHONE
+using System.Windows;
+#endif
+
+public class LocalizationSystem {
+
+    private static SupportedLanguages currentLanguage;
+    private static Dictionary<string, string> strings;
+
+	private static string stringsFileName;
+
+    private static string specialSuffix = string.Empty;
+
+    public static string GetString(string id) {
+
+        if (strings == null) {
+            return "NO STRINGS LOADED";
+        }
+
+        string returnString;
+        if (strings.TryGetValue(id.ToUpper(), out returnString))
+            return returnString;
+
+        return "id '" + id + "' NOT FOUND";
+    }
+
+    public static void SetLanguage(SupportedLanguages language) {
+
+        currentLanguage = language;
+    }
+
+    public static void SetLanguageAuto() {
+
+        switch (Application.systemLanguage) {
+
+            // English
+            case SystemLanguage.English:
+                currentLanguage = SupportedLanguages.ENG;
+                break;
+
+            // Italian
+            case SystemLanguage.Italian:
+                currentLanguage = SupportedLanguages.ITA;
+                break;
+
+            default:
+                currentLanguage = SupportedLanguages.ENG;
+                break;
+        }
+    }
+}

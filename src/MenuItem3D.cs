@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MenuItem3D : MonoBehaviour
+{
+	[HideInInspector]
+	public Menu3D owner;
+	
+	/// <summary>
+	/// No-op defaults; subclasses decide what hiding or showing means.
+	/// </summary>
+	public virtual void Hide() {}
+	public virtual void Show() {}
+}
