@@ -121,5 +121,3 @@ public class BonusRing : MonoBehaviour {
 	}
 	
 }
-
-public enum BonusRingStates {NULL, IDLE, FADE_OUT, DESTROYED}

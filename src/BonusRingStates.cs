@@ -3,6 +3,7 @@
 /// </summary>
 public enum BonusRingStates : int
 {
+	NULL,
 	IDLE,
 	FADE_OUT,
 	DESTROYED

@@ -48,6 +48,25 @@ public partial class Enemy : MonoBehaviour
 		Enable();
 	}
 	
+	// Shows the enemy and runs its Update; part colliders are left as Spawn set them.
+	protected virtual void Enable()
+	{
+		if(renderer != null) renderer.enabled = true;
+		enabled = true;
+	}
+	
+	// Hides the enemy, stops it and takes its parts out of collisions.
+	protected virtual void Disable()
+	{
+		if(renderer != null) renderer.enabled = false;
+		enabled = false;
+		for(int i = 0; i < breakableParts.Length; i++)
+		{
+			breakableParts[i].breakableCollider.enabled = false;
+			if(breakableParts[i].renderer != null) breakableParts[i].renderer.enabled = false;
+		}
+	}
+	
 	// Put enemies in the world.
 	public virtual void Spawn()
 	{

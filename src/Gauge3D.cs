@@ -18,4 +18,14 @@ public void SetPercentage(float percentage)
     barObject.localScale = Vector3.Lerp(this.emptyScale, this.fullScale, percentage/100f);
 }
 
+public void Show()
+{
+    barObject.renderer.enabled = true;
+}
+
+public void Hide()
+{
+    barObject.renderer.enabled = false;
+}
+
 }

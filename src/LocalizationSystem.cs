@@ -27,6 +27,22 @@ public class LocalizationSystem {
         return "id '" + id + "' NOT FOUND";
     }
 
+    /// <summary>
+    /// Reads the table from Resources: a line an id, with its text in each supported language,
+    /// tab-separated in SupportedLanguages order.
+    /// </summary>
+    public static void LoadStrings(string fileName) {
+
+        stringsFileName = fileName;
+        strings = new Dictionary<string, string>();
+        TextAsset asset = Resources.Load(fileName) as TextAsset;
+        foreach (string line in asset.text.Split('\n')) {
+            string[] columns = line.TrimEnd('\r').Split('\t');
+            if (columns.Length > 1 + (int)currentLanguage)
+                strings[columns[0].ToUpper()] = columns[1 + (int)currentLanguage];
+        }
+    }
+
     public static void SetLanguage(SupportedLanguages language) {
 
         currentLanguage = language;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Main menu state machine: FADE_IN, then IDLE (tap to start), then HIDE_TITLE, then DISPLAY_MENU.
-/// FADE_OUT is entered only through SetState.
+/// FADE_IN and FADE_OUT start the fade screen's clearing through SetState.
 /// </summary>
 public class MainMenuManager : MonoBehaviour
 {
@@ -245,12 +245,14 @@ public class MainMenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only FADE_OUT has entry actions. Other states are just stored and handled in Update.
+	/// Only FADE_IN and FADE_OUT have entry actions: both hide the menus and clear the fade screen.
+	/// Other states are just stored and handled in Update.
 	/// </summary>
 	public void SetState(MainMenuManagerStates state)
 	{
 		switch (state)
 		{
+		case MainMenuManagerStates.FADE_IN:
 		case MainMenuManagerStates.FADE_OUT:
 			HideAllMenu();
 			tapToStartButton.Hide();

@@ -7,6 +7,9 @@ public class Menu3D : MonoBehaviour
 	/// </summary>
 	public MenuItem3D[] items;
 
+	public Menu3D() {}
+	public Menu3D(System.UIntPtr dummy) : base(dummy) {}
+
 	protected virtual void Start ()
 	{
 		for( int i = 0; i < items.Length; ++i )

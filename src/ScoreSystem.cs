@@ -29,6 +29,26 @@ public class ScoreSystem {
 		highscoresLoaded = true;
 	}
 
+	/// <summary>
+	/// One achievement per AchievementID, named and described from the strings table; unlocked
+	/// where "ach" plus its number holds 1, as SaveAchievements writes it.
+	/// </summary>
+	public static void LoadAchievements() {
+		if (achievementsLoaded)
+			return;
+		
+		AchievementID[] ids = (AchievementID[])System.Enum.GetValues(typeof(AchievementID));
+		achievements = new Achievement[ids.Length];
+		for (int i = 0; i < ids.Length; ++i) {
+			achievements[i] = new Achievement(LocalizationSystem.GetString("ACH_" + ids[i]), ids[i], ids[i].ToString());
+			achievements[i].description = LocalizationSystem.GetString("ACH_" + ids[i] + "_DESC");
+			if (PlayerPrefs.GetInt("ach" + (int)ids[i]) == 1)
+				achievements[i].Unlock();
+		}
+		
+		achievementsLoaded = true;
+	}
+
 	public static void SaveHighscores() {
 		// Trial builds never write scores.
 		if (W8_Handler.isTrial)
