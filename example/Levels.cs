@@ -97,7 +97,9 @@ public static partial class Levels
 	static CheckBox3D Check(string id, Transform parent, float x, float y) { return Item<CheckBox3D>(id, parent, x, y); }
 
 	// A menu, disabled until it is shown; its items stand in a column.
-	static T Menu<T>(string name, params string[] ids) where T : Menu3D
+	static T Menu<T>(string name, params string[] ids) where T : Menu3D { return Menu<T>(name, 3.5f, ids); }
+
+	static T Menu<T>(string name, float top, params string[] ids) where T : Menu3D
 	{
 		GameObject go = Obj(name, 0, 0, 0);
 		T menu = go.AddComponent<T>();
@@ -106,7 +108,7 @@ public static partial class Levels
 		for (int i = 0; i < ids.Length; i++)
 		{
 			string id = ids[i].TrimStart('?');
-			float y = 3.5f - 1.2f * i;
+			float y = top - 1.2f * i;
 			menu.items[i] = ids[i].StartsWith("?") ? (MenuItem3D)Check(id, go.transform, 0, y) : Button(id, go.transform, 0, y);
 		}
 		return menu;
@@ -172,8 +174,8 @@ public static partial class Levels
 		controls.gamepad = Find<CheckBox3D>(controls, "PAD_CTRLS");
 		controls.keyboard = Find<CheckBox3D>(controls, "KEY_CTRLS");
 		HowToPlayMenu howToPlay = manager.howToPlayMenu = Menu<HowToPlayMenu>("How To Play Menu", "NEXT", "BACK");
-		howToPlay.standardPages = new[] { Menu<Menu3D>("tilt page 1", "HOWTO_TILT"), Menu<Menu3D>("tilt page 2", "HOWTO_SCORE") };
-		howToPlay.touchControlsPages = new[] { Menu<Menu3D>("touch page 1", "HOWTO_TOUCH"), Menu<Menu3D>("touch page 2", "HOWTO_SCORE") };
+		howToPlay.standardPages = new[] { Menu<Menu3D>("tilt page 1", -1, "HOWTO_TILT"), Menu<Menu3D>("tilt page 2", -1, "HOWTO_SCORE") };
+		howToPlay.touchControlsPages = new[] { Menu<Menu3D>("touch page 1", -1, "HOWTO_TOUCH"), Menu<Menu3D>("touch page 2", -1, "HOWTO_SCORE") };
 		manager.creditsMenu = Menu<CreditsMenu>("Credits Menu", "CREDITS_TEXT", "BACK");
 		GameServicesMenu services = manager.gameServicesMenu = Menu<GameServicesMenu>("Game Services Menu", "SIGN_IN", "SIGN_OUT", "PLAYER", "BACK");
 		services.signInButton = Find<Button3D>(services, "SIGN_IN");

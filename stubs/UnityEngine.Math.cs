@@ -95,7 +95,7 @@ namespace UnityEngine
 			}
 		}
 
-		static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; return a >= 359.9995f ? 0 : a; }
+		static float Wrap(float a) { a %= 360f; if (a <= 0) a += 360f; return a >= 359.9995f ? 0 : a; }
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
