@@ -141,6 +141,9 @@ public static partial class Levels
 	static void MainLevel()
 	{
 		Camera camera = MainCamera(-10);
+		// Before MainScene, so that its Start has hidden it when MainScene's hides it again.
+		GameObject icon = Obj("loading icon", 0, 0, 0);
+		icon.AddComponent<LoadingIconObject>().iconRenderer = Visual(icon, true, Tex("loading"));
 		camera.gameObject.AddComponent<MenuCamera>().target = Obj("menu target", 0, 0, 0).transform;
 		MainMenuManager manager = Obj("Menu Manager", 0, 0, 0).AddComponent<MainMenuManager>();
 		manager.mainSceneScript = Obj("Main Scene", 0, 0, 0).AddComponent<MainScene>();
@@ -188,8 +191,6 @@ public static partial class Levels
 		MenuAudioManager audioManager = audio.AddComponent<MenuAudioManager>();
 		audioManager.musicClip = new AudioClip("menu music", 120);
 		audioManager.clickSound = Sound("click", 0.2f);
-		GameObject icon = Obj("loading icon", 0, 0, 0);
-		icon.AddComponent<LoadingIconObject>().iconRenderer = Visual(icon, true, Tex("loading"));
 		Obj("Game Services", 0, 0, 0).AddComponent<GameServicesHUB>();
 		Obj("touch input", 0, 0, 0).AddComponent<OnTouchDown>();
 		Decor(20);

@@ -56,7 +56,7 @@ public class GameRun
 		Shell.Connect();
 		PlayerPrefs.path = null;
 		Levels.Register();
-		Engine.Out = TextWriter.Null;
+		Engine.Out = Console.Out;
 		Engine.LoadLevel(level);
 	}
 
