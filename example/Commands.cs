@@ -108,7 +108,7 @@ public static class Commands
 		GameObject go = Engine.Objects.FirstOrDefault(o => o.name == name);
 		if (go == null) { Console.WriteLine("no object " + name); return; }
 		Renderer r = go.GetComponent<Renderer>();
-		Console.WriteLine(name + ": position " + go.transform.position + ", rotation " + go.transform.eulerAngles
+		Console.WriteLine(name + ": position " + go.transform.position + ", rotation " + go.transform.eulerAngles + ", scale " + go.transform.localScale
 			+ (r == null ? "" : ", renders " + r.enabled + (r.sharedMaterial.mainTexture == null ? "" : ", texture " + r.sharedMaterial.mainTexture.name)));
 	}
 }

@@ -239,5 +239,4 @@ public static partial class Levels
 		lights.AddComponent<TextureAnimation>().frames = new[] { Tex("lights 1"), Tex("lights 2"), Tex("lights 3") };
 	}
 
-	static void Stage1() { }
 }

@@ -98,7 +98,7 @@ public class DoubleEnemy : Enemy {
 
     void ChooseDestination() {
         desiredPos.x = Random.Range(GameGlobals.gameArea.minX, GameGlobals.gameArea.maxX);
-        desiredPos.y = Random.Range(GameGlobals.gameArea.minY, GameGlobals.gameArea.maxX);
+        desiredPos.y = Random.Range(GameGlobals.gameArea.minY, GameGlobals.gameArea.maxY);
         desiredPos.z = Random.Range(20.0f, 40.0f);
         elapsedChoiceTime = 0.0f;
         RandomizeChoiceRate();

@@ -154,7 +154,7 @@ using UnityEngine;
 	void ChooseDestination()
 	{
  		desiredPos.x=Random.Range(GameGlobals.gameArea.minX, GameGlobals.gameArea.maxX);
-		desiredPos.y=Random.Range(GameGlobals.gameArea.minY, GameGlobals.gameArea.maxX);
+		desiredPos.y=Random.Range(GameGlobals.gameArea.minY, GameGlobals.gameArea.maxY);
 		desiredPos.z=Random.Range(20f, 40f);
 		
 		elapsedChoiceTime=0f;

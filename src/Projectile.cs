@@ -8,6 +8,7 @@ public class Projectile : MonoBehaviour
 {
     public float damagePoints;
     public float lifeTime = 3.0f;
+    public float speed = 100.0f;
 
     [HideInInspector]
     public Transform projectileTransform;
@@ -49,6 +50,7 @@ public class Projectile : MonoBehaviour
                     Explode();
                 else
                     elapsedShootTime += Time.deltaTime;
+                projectileTransform.position += direction * speed * Time.deltaTime;
                 break;
             
             case ProjectileStates.EXPLODING:

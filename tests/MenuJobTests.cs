@@ -41,7 +41,7 @@ public class MenuJobTests
 		GameRun run = new GameRun(GameRun.ToMainMenu + "click OPTIONS\n" + Wait + "click MUSIC\n" + Wait
 			+ "screen\nshow MUSIC box\nclick DEFAULTS\n" + Wait + "show MUSIC box\nclick CONTROLS\n" + Wait + "screen\n");
 		Assert.Contains("playing menu music at volume 0.00", run.Screen(0));
-		Assert.Contains("MUSIC box: position (-2.0, 3.5, 0.0), rotation (0.0, 0.0, 0.0), renders True, texture unchecked\n"
+		Assert.Contains("MUSIC box: position (-2.0, 3.5, 0.0), rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0), renders True, texture unchecked\n"
 			+ "> click DEFAULTS", run.Output);
 		Assert.Contains("texture checked\n> click CONTROLS", run.Output);
 		Assert.Contains("text TOUCH_CTRLS", run.Screen(1));
@@ -92,7 +92,7 @@ public class MenuJobTests
 		Assert.DoesNotContain("LEADERBOARD", run.Screen(0));
 		Assert.Contains("text COLLECTOR: COLLECTOR", run.Screen(1));
 		Assert.Contains("text description: MULTIPLIER: Reach a multiplier of 4", run.Screen(1));
-		Assert.Contains("MULTIPLIER icon: position (-4.0, -3.3, 0.0), rotation (0.0, 0.0, 0.0), renders True, texture locked", run.Output);
+		Assert.Contains("MULTIPLIER icon: position (-4.0, -3.3, 0.0), rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0), renders True, texture locked", run.Output);
 		Assert.Contains("texture COLLECTOR icon", run.Output);
 		Assert.Contains("text ACHIEVEMENTS", run.Screen(2));
 	}
