@@ -228,6 +228,7 @@ public static partial class Levels
 		gui.pauseTexture = pauseButton.AddComponent<GUITexture>();
 		gui.pauseTexture.pixelInset = new Rect(-32, -32, 64, 64);
 		EndMenu end = Menu<EndMenu>("End Menu", 1, "SUBMIT_SCORE", "RESTART", "QUIT");
+		end.enabled = true;
 		foreach (MenuItem3D item in end.items)
 		{
 			item.enabled = true;

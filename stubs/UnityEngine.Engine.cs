@@ -32,6 +32,20 @@ namespace UnityEngine
 		/// <summary>Marks an object tree as a prefab: it gets no messages and no collisions.</summary>
 		public static void Prefab(GameObject go) { foreach (GameObject o in go.Tree()) o.inert = true; }
 
+		/// <summary>Destroys every object, those kept across levels too, as a new run starts.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+			Clean();
+			pendingDestroy.Clear();
+			levelToLoad = null;
+			QuitRequested = false;
+			Time.timeScale = AudioListener.volume = 1;
+			AudioListener.pause = false;
+			Input.Reset();
+			Random.seed = 1;
+		}
+
 		/// <summary>Loads a level at once (the start); scripts load theirs at the end of a frame.</summary>
 		public static void LoadLevel(string name)
 		{
@@ -183,7 +197,7 @@ namespace UnityEngine
 		static void DestroyNow(Object o)
 		{
 			GameObject go = o as GameObject;
-			if (go == null)
+			if (ReferenceEquals(go, null))
 			{
 				Component c = (Component)o;
 				c.destroyed = true;

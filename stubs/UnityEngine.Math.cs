@@ -280,7 +280,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random random = new System.Random(1);
-		public static int seed { set { random = new System.Random(value); } }
+		internal static int seed { set { random = new System.Random(value); } }
 		public static float value { get { return (float)random.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		// The maximum is exclusive, except where it equals the minimum.

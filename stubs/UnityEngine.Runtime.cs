@@ -57,6 +57,14 @@ namespace UnityEngine
 			Press("Fire1");
 		}
 
+		internal static void Reset()
+		{
+			held.Clear();
+			axes.Clear();
+			acceleration = new Vector3(0, 0, -1);
+			EndFrame();
+		}
+
 		internal static void EndFrame()
 		{
 			down.Clear();

@@ -50,14 +50,39 @@ public class GameRun
 	/// <summary>Reaches the main menu: the splash, the fade-in, Fire1, the title swinging away.</summary>
 	public const string ToMainMenu = "seconds 10\npress Fire1\nseconds 2\n";
 
+	/// <summary>Settings saved by an earlier run, so PLAY goes straight to the game.</summary>
+	public const string Played = "saved\t1\nmusicVolume\t1\nsoundVolume\t1\n";
+
+	/// <summary>From the start to playing stage1: PLAY, the fades, the intro, Fire1.</summary>
+	public const string ToPlay = ToMainMenu + "click PLAY\nseconds 6\npress Fire1\n";
+
 	/// <summary>The game in this process, with the example's levels, from the main menu level.</summary>
 	public static void InProcess(string level)
 	{
+		Engine.Reset();
 		Shell.Connect();
 		PlayerPrefs.path = null;
+		Reset(typeof(GameGlobals), "stringsLoaded", "settingsLoaded");
+		Reset(typeof(GameSettings), "settingsLoaded");
+		Reset(typeof(ScoreSystem), "highscores", "achievements", "highscoresLoaded", "achievementsLoaded");
 		Levels.Register();
 		Engine.Out = Console.Out;
 		Engine.LoadLevel(level);
+	}
+
+	/// <summary>stage1 in this process, playing.</summary>
+	public static void Stage()
+	{
+		InProcess("splash");
+		Engine.LoadLevel("stage1");
+		Frames(2.5f);
+		Commands.Run("press Fire1");
+	}
+
+	public static GameObject Named(string name)
+	{
+		foreach (GameObject go in Engine.Objects) if (go.name == name) return go;
+		return null;
 	}
 
 	public static void Frames(float seconds) { Commands.Run("seconds " + seconds); }

@@ -147,21 +147,14 @@ public class GameServicesJobTest
 		GameRun.Frames(2);
 		MainMenuManager.singleton.SetMenu(MenuTypes.GAME_SERVICES);
 		GameRun.Frames(0.5f);
-		Commands.Run("screen");
 		Commands.Run("click SIGN IN");
 		GameRun.Frames(1);
 		Assert.True(GameGlobals.loadingIcon.Visible);
-		Assert.False(GameObjectNamed("SIGN_IN").GetComponent<Renderer>().enabled);
+		Assert.False(GameRun.Named("SIGN_IN").GetComponent<Renderer>().enabled);
 		GameRun.Frames(9.5f);
 		Assert.False(GameGlobals.loadingIcon.Visible);
 		Assert.Equal("TIMEOUT", GameGlobals.notificationBar.guiMessage.text);
 		Assert.True(GameGlobals.notificationBar.guiMessage.enabled);
-		Assert.Equal("[...]", GameObjectNamed("PLAYER").GetComponent<TextMesh>().text);
-	}
-
-	static GameObject GameObjectNamed(string name)
-	{
-		foreach (GameObject go in Engine.Objects) if (go.name == name) return go;
-		return null;
+		Assert.Equal("[...]", GameRun.Named("PLAYER").GetComponent<TextMesh>().text);
 	}
 }
