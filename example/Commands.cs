@@ -109,6 +109,6 @@ public static class Commands
 		if (go == null) { Console.WriteLine("no object " + name); return; }
 		Renderer r = go.GetComponent<Renderer>();
 		Console.WriteLine(name + ": position " + go.transform.position + ", rotation " + go.transform.eulerAngles + ", scale " + go.transform.localScale
-			+ (r == null ? "" : ", renders " + r.enabled + (r.sharedMaterial.mainTexture == null ? "" : ", texture " + r.sharedMaterial.mainTexture.name)));
+			+ (r == null ? "" : ", renders " + r.enabled + (r.sharedMaterial.mainTexture == null ? "" : ", texture " + r.sharedMaterial.mainTexture.name) + (r.sharedMaterial.mainTextureOffset == Vector2.zero ? "" : ", texture offset " + r.sharedMaterial.mainTextureOffset)));
 	}
 }

@@ -48,7 +48,15 @@ namespace UnityEngine
 		public static void Hold(string button) { if (held.Add(button)) down.Add(button); }
 		public static void Release(string button) { held.Remove(button); }
 		public static void SetAxis(string axis, float value) { axes[axis] = value; }
-		public static void AddTouch(Vector2 position, TouchPhase phase) { touchList.Add(new Touch { position = position, phase = phase }); }
+		// The first touch also plays the mouse, as the engine simulates it: its button is Fire1.
+		public static void AddTouch(Vector2 position, TouchPhase phase)
+		{
+			touchList.Add(new Touch { position = position, phase = phase });
+			if (touchList.Count > 1) return;
+			mousePosition = position;
+			if (phase == TouchPhase.Began) { mouseDown = true; down.Add("Fire1"); }
+			if (phase != TouchPhase.Ended && phase != TouchPhase.Canceled) pressOnce.Add("Fire1");
+		}
 		/// <summary>The mouse goes to the point and its button (Fire1) goes down for one frame.</summary>
 		public static void Click(Vector3 screenPoint)
 		{
