@@ -24,7 +24,7 @@ public class ShellJobTests
 		Assert.Contains("musicVolume\t0", menu.Prefs);
 
 		GameRun game = new GameRun(GameRun.ToPlay + "seconds 1\nsnap\nseconds 1\nscreen\nfill\nseconds 1\nscreen\nsettings\nseconds 1\nscreen\nclick RESUME\n" + Wait
-			+ "suspend\nseconds 1\nscreen\n", prefs: GameRun.Played);
+			+ "suspend\nseconds 1\nscreen\nclick RESTART\nseconds 3\n", prefs: GameRun.Played);
 		Assert.Contains("gui box:", game.Screen(0));
 		Assert.DoesNotContain("RESUME", game.Screen(0));
 		Assert.Contains("pause button", game.Screen(1));
@@ -32,6 +32,7 @@ public class ShellJobTests
 		Assert.Contains("text RESUME", game.Screen(2));
 		Assert.Contains("text RESUME", game.Screen(3));
 		Assert.Contains("saved\t1", game.Prefs);
+		Assert.Equal(2, Regex.Matches(game.Output, "level loaded: stage1").Count);
 	}
 
 	[Fact]
