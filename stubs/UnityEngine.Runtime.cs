@@ -100,7 +100,7 @@ namespace UnityEngine
 		public static bool showCursor = true;
 	}
 
-	public enum SystemLanguage { English, Italian, Unknown }
+	public enum SystemLanguage { English, Italian }
 
 	public static class Application
 	{
@@ -146,7 +146,6 @@ namespace UnityEngine
 		public static float GetFloat(string key) { string v; return Values.TryGetValue(key, out v) ? float.Parse(v, CultureInfo.InvariantCulture) : 0; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void Save()
 		{
