@@ -53,7 +53,7 @@ public static class Commands
 	static void Game(Action call)
 	{
 		try { call(); }
-		catch (Exception e) { Engine.ExceptionCount++; Console.WriteLine("script exception: " + e.GetType().Name + ": " + e.Message); }
+		catch (Exception e) { MonoBehaviour.HandleFastCallException(e); }
 	}
 
 	static IEnumerable<TextMesh> VisibleTexts()
