@@ -260,10 +260,35 @@ namespace UnityEngine
 			return hit.collider != null;
 		}
 
+		static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
+
+		// Trigger messages go to both objects when two enabled colliders begin to overlap and
+		// one of them is a trigger.
 		internal static void Step()
 		{
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
-			Engine.Step(entered);
+			List<Collider> live = Engine.colliders.FindAll(c => c.enabled && !c.destroyed && !c.gameObject.inert);
+			Vector3[] centres = new Vector3[live.Count];
+			float[] radii = new float[live.Count];
+			for (int i = 0; i < live.Count; i++)
+			{
+				centres[i] = live[i].transform.position;
+				radii[i] = live[i].WorldRadius;
+			}
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < live.Count; i++)
+			{
+				for (int j = i + 1; j < live.Count; j++)
+				{
+					if (!live[i].isTrigger && !live[j].isTrigger) continue;
+					float r = radii[i] + radii[j];
+					if (Vector3.SqrMagnitude(centres[i] - centres[j]) >= r * r) continue;
+					(Collider, Collider) pair = (live[i], live[j]);
+					now.Add(pair);
+					if (!overlaps.Contains(pair)) entered.Add(pair);
+				}
+			}
+			overlaps = now;
 			foreach ((Collider a, Collider b) in entered)
 			{
 				Engine.Send(a.gameObject, "OnTriggerEnter", b);

@@ -16,7 +16,6 @@ namespace UnityEngine
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly Dictionary<string, Action> levels = new Dictionary<string, Action>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 		internal static bool building;
 		internal static string levelToLoad;
 
@@ -218,34 +217,6 @@ namespace UnityEngine
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
 			colliders.RemoveAll(c => c.destroyed);
-		}
-
-		// Trigger messages go to both objects when two enabled colliders begin to overlap and
-		// one of them is a trigger.
-		internal static void Step(List<(Collider, Collider)> entered)
-		{
-			List<Collider> live = colliders.FindAll(c => c.enabled && !c.destroyed && !c.gameObject.inert);
-			Vector3[] centres = new Vector3[live.Count];
-			float[] radii = new float[live.Count];
-			for (int i = 0; i < live.Count; i++)
-			{
-				centres[i] = live[i].transform.position;
-				radii[i] = live[i].WorldRadius;
-			}
-			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < live.Count; i++)
-			{
-				for (int j = i + 1; j < live.Count; j++)
-				{
-					if (!live[i].isTrigger && !live[j].isTrigger) continue;
-					float r = radii[i] + radii[j];
-					if (Vector3.SqrMagnitude(centres[i] - centres[j]) >= r * r) continue;
-					(Collider, Collider) pair = (live[i], live[j]);
-					now.Add(pair);
-					if (!overlaps.Contains(pair)) entered.Add(pair);
-				}
-			}
-			overlaps = now;
 		}
 	}
 }
