@@ -177,9 +177,10 @@ public class GameGlobals
 
 	public static void LoadMainScene()
 	{
-		// Restores normal time before loading, because the time scale carries over and would leave
-		// the new scene frozen after a pause.
+		// Restores normal time and audio before loading, because the time scale and the audio pause
+		// carry over and would leave the new scene frozen and silent after a pause.
 		Time.timeScale = 1f;
+		ResumeAudioManager();
 		Application.LoadLevel(mainSceneName);
 	}
 	

@@ -64,6 +64,7 @@ public class OptionsMenu : Menu3D
 			GameSettings.SetDefault();
 			// Re-reading the settings makes the check boxes match the restored defaults.
 			Initialize();
+			GameGlobals.menuAudioManager.ApplyVolumeChanges();
 			break;
 		case "CONTROLS":
 			owner.SetMenu(MenuTypes.CONTROLS);

@@ -39,12 +39,13 @@ public class MenuJobTests
 	public void OptionsMusicCheckBoxSetsTheVolumeAndDefaultsRestoreIt()
 	{
 		GameRun run = new GameRun(GameRun.ToMainMenu + "click OPTIONS\n" + Wait + "click MUSIC\n" + Wait
-			+ "screen\nshow MUSIC box\nclick DEFAULTS\n" + Wait + "show MUSIC box\nclick CONTROLS\n" + Wait + "screen\n");
+			+ "screen\nshow MUSIC box\nclick DEFAULTS\n" + Wait + "screen\nshow MUSIC box\nclick CONTROLS\n" + Wait + "screen\n");
 		Assert.Contains("playing menu music at volume 0.00", run.Screen(0));
+		Assert.Contains("playing menu music at volume 1.00", run.Screen(1));
 		Assert.Contains("MUSIC box: position (-2.0, 3.5, 0.0), rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0), renders True, texture unchecked\n"
 			+ "> click DEFAULTS", run.Output);
 		Assert.Contains("texture checked\n> click CONTROLS", run.Output);
-		Assert.Contains("text TOUCH_CTRLS", run.Screen(1));
+		Assert.Contains("text TOUCH_CTRLS", run.Screen(2));
 	}
 
 	[Fact]

@@ -80,7 +80,7 @@ public class StageJobTests
 	public void PauseStopsTimeAndSoundAndOffersResumeInvertRestartAndQuit()
 	{
 		GameRun run = new GameRun(GameRun.ToPlay + "press Back\nseconds 1\nscreen\nseconds 1\nscreen\nclick INVERT Y\nseconds 0.5\nclick RESUME\nseconds 0.5\nscreen\n"
-			+ "touch 1300 700 Began\nseconds 0.5\nscreen\nsuspend\nclick QUIT\nseconds 3\n", prefs: GameRun.Played);
+			+ "touch 1300 700 Began\nseconds 0.5\nscreen\nsuspend\nclick QUIT\nseconds 3\nscreen\n", prefs: GameRun.Played);
 		Assert.Contains("text RESUME: RESUME", run.Screen(0));
 		Assert.Contains("(paused)", run.Screen(0));
 		Assert.Equal(Number(run.Screen(0), @"time ([\d.]+)"), Number(run.Screen(1), @"time ([\d.]+)"));
@@ -89,6 +89,7 @@ public class StageJobTests
 		Assert.Contains("text RESUME", run.Screen(3));
 		Assert.Contains("invertY\t1", run.Prefs);
 		Assert.Contains("level loaded: main", run.Output);
+		Assert.Contains("playing menu music at volume 1.00\n", run.Screen(4));
 	}
 
 	[Fact]
