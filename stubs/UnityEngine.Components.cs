@@ -255,7 +255,9 @@ namespace UnityEngine
 				best = t;
 				hit.collider = c;
 				hit.distance = t;
-				hit.point = ray.origin + ray.direction * t;
+				// Where the swept sphere, centred on the ray at t, touches the collider.
+				Vector3 centre = ray.origin + ray.direction * t;
+				hit.point = centre + (c.transform.position - centre).normalized * radius;
 			}
 			return hit.collider != null;
 		}

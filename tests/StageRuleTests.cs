@@ -69,6 +69,22 @@ public class StageRuleTests
 	}
 
 	[Fact]
+	public void TheCrosshairMovesOntoAnEnemyBesideTheShipsLineWithinTheCastsRadius()
+	{
+		GameRun.Stage();
+		GameGlobals.sceneManager.levels[0].allowEnemies = false;
+		GameObject target = new GameObject("target");
+		target.AddComponent<SphereCollider>();
+		target.layer = 9;
+		for (int i = 0; i < 30; i++)
+		{
+			target.transform.position = Ship.transform.position + new Vector3(3, 0, 30);
+			Engine.Frame();
+		}
+		Assert.InRange(Ship.crosshair.position.x - Ship.transform.position.x, 2.5f, 3);
+	}
+
+	[Fact]
 	public void CategoriesComeInOrderThenEachTwiceFromTheShuffledBag()
 	{
 		GameRun.Stage();
