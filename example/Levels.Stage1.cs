@@ -56,6 +56,8 @@ public static partial class Levels
 		b.lifePoints = life;
 		b.score = score;
 		b.destroyEmitterPrefab = Explosion();
+		// The enemies' parts blow up with the big explosion and its disk.
+		b.useDiskExplosion = layer == enemyLayer;
 		return b;
 	}
 

@@ -40,12 +40,13 @@ public class StageJobTests
 	[Fact]
 	public void Fire1ShootsAndBrokenCratesScoreAndDropFragmentsThatRaiseTheMultiplier()
 	{
-		string gauge = string.Concat(System.Linq.Enumerable.Repeat("frames 15\nshow multiplier gauge bar\n", 24));
+		string gauge = string.Concat(System.Linq.Enumerable.Repeat("frames 15\nshow multiplier gauge bar\nshow explosion disk\n", 56));
 		GameRun run = new GameRun(GameRun.ToPlay + "hold Fire1\nframes 5\nscreen\nseconds 5\nscreen\n" + gauge, prefs: GameRun.Played);
 		Assert.Contains("playing shot at volume 0.60", run.Screen(0));
 		Assert.True(Number(run.Screen(1), @"text score: (\d+)") > 50);
 		Assert.Contains("playing score bonus", run.Screen(1));
 		Assert.Matches(@"multiplier gauge bar: .*scale \(0\.[1-9]", run.Output);
+		Assert.Matches("explosion disk: .* renders True", run.Output);
 	}
 
 	[Fact]
