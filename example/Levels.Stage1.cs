@@ -168,7 +168,8 @@ public static partial class Levels
 		GridEnemy e = go.AddComponent<GridEnemy>();
 		e.bonusScore = 300;
 		e.shields = new GridEnemyShield[2];
-		e.breakableParts = new Breakable[2];
+		// The shields, then their guns, so that Initialize resets a gun broken in an earlier wave.
+		e.breakableParts = new Breakable[4];
 		for (int i = 0; i < 2; i++)
 		{
 			Breakable shield = Part("grid shield", go.transform, i * 6 - 3, 0, -300, 4, 100, enemyLayer);
@@ -176,6 +177,7 @@ public static partial class Levels
 			Arm(gun.gameObject, bullet, 0, 0).shootRate = 1.5f;
 			e.shields[i] = new GridEnemyShield { shieldTransform = shield.transform, textureAnimation = Animated(shield.gameObject), breakableWeapon = gun, maxY = 4, minY = -2, openRotation = new Vector3(0, 90, 0) };
 			e.breakableParts[i] = shield;
+			e.breakableParts[2 + i] = gun;
 		}
 		return e;
 	}

@@ -60,12 +60,34 @@ public class StageRuleTests
 		foreach (Breakable part in first.breakableParts) part.Break();
 		Assert.True(Ship.TotalScore - score >= first.bonusScore);
 		Assert.DoesNotContain(first, Spawned());
-		for (int i = 0; i < 60 && (Spawned().Count == 0 || Spawned()[0] is SimpleShooter); i++)
+		Assert.IsType<FlyEnemy>(BreakUntil<FlyEnemy>());
+
+		// A grid's guns are among its parts: broken in one wave, they render and shoot again when
+		// the grid is reused, and breaking both shields, which breaks the guns, destroys it.
+		GridEnemy grid = BreakUntil<GridEnemy>();
+		foreach (Breakable part in grid.breakableParts) part.Break();
+		int shots = grid.shields[0].weapon.projectilesCount;
+		for (int i = 0; i < 40 && !Spawned().Contains(grid); i++)
+		{
+			foreach (Enemy e in Spawned().ToArray()) GameGlobals.sceneManager.RemoveEnemy(e);
+			GameGlobals.sceneManager.SpawnEnemy();
+		}
+		Play(2);
+		foreach (GridEnemyShield shield in grid.shields) Assert.True(shield.breakableWeapon.renderer.enabled);
+		Assert.True(grid.shields[0].weapon.projectilesCount > shots);
+		foreach (GridEnemyShield shield in grid.shields) shield.breakable.Break();
+		Assert.DoesNotContain(grid, Spawned());
+	}
+
+	// Breaks every spawned enemy, wave after wave, until one of the given type comes.
+	static T BreakUntil<T>() where T : Enemy
+	{
+		for (int i = 0; i < 60 && !(Spawned().Count > 0 && Spawned()[0] is T); i++)
 		{
 			foreach (Enemy e in Spawned().ToArray()) foreach (Breakable part in e.breakableParts) part.Break();
 			Play(0.5f);
 		}
-		Assert.IsType<FlyEnemy>(Spawned()[0]);
+		return (T)Spawned()[0];
 	}
 
 	[Fact]
