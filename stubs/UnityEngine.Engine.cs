@@ -135,7 +135,7 @@ namespace UnityEngine
 		/// <summary>Sends a message to every live script, as the engine does for OnApplicationPause.</summary>
 		public static void SendToAll(string message, object arg)
 		{
-			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && !go.inert) Send(go, message, arg);
+			foreach (GameObject go in Objects) Send(go, message, arg);
 		}
 
 		internal static void Send(GameObject go, string message, object arg)
