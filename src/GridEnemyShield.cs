@@ -184,7 +184,7 @@ public class GridEnemyShield
 	
 	void OnBreak()
 	{
-		if(breakableWeapon!=null)
+		if(breakableWeapon!=null && !breakableWeapon.IsBroken())
 		{
 			// Deals the weapon's full starting life as damage.
 			breakableWeapon.Damage(breakableWeapon.startLifePoints);

@@ -63,7 +63,7 @@ public class StageRuleTests
 		Assert.IsType<FlyEnemy>(BreakUntil<FlyEnemy>());
 
 		// A grid's guns are among its parts: broken in one wave, they render and shoot again when
-		// the grid is reused, and breaking both shields, which breaks the guns, destroys it.
+		// the grid is reused. Once both guns are shot, it dies only when both shields break.
 		GridEnemy grid = BreakUntil<GridEnemy>();
 		foreach (Breakable part in grid.breakableParts) part.Break();
 		int shots = grid.shields[0].weapon.projectilesCount;
@@ -75,7 +75,11 @@ public class StageRuleTests
 		Play(2);
 		foreach (GridEnemyShield shield in grid.shields) Assert.True(shield.breakableWeapon.renderer.enabled);
 		Assert.True(grid.shields[0].weapon.projectilesCount > shots);
-		foreach (GridEnemyShield shield in grid.shields) shield.breakable.Break();
+		foreach (GridEnemyShield shield in grid.shields) shield.breakableWeapon.Break();
+		grid.shields[0].breakable.Break();
+		Assert.Contains(grid, Spawned());
+		Assert.True(grid.shields[1].breakable.renderer.enabled);
+		grid.shields[1].breakable.Break();
 		Assert.DoesNotContain(grid, Spawned());
 	}
 
