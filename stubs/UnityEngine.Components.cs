@@ -265,7 +265,7 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 
 		// Trigger messages go to both objects when two enabled colliders begin to overlap and
-		// one of them is a trigger.
+		// one of them is a trigger; a pair whose collider an earlier message disabled gets none.
 		internal static void Step()
 		{
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
@@ -293,6 +293,7 @@ namespace UnityEngine
 			overlaps = now;
 			foreach ((Collider a, Collider b) in entered)
 			{
+				if (!a.enabled || !b.enabled) continue;
 				Engine.Send(a.gameObject, "OnTriggerEnter", b);
 				Engine.Send(b.gameObject, "OnTriggerEnter", a);
 			}

@@ -63,7 +63,8 @@ public class StageRuleTests
 		Assert.IsType<FlyEnemy>(BreakUntil<FlyEnemy>());
 
 		// A grid's guns are among its parts: broken in one wave, they render and shoot again when
-		// the grid is reused. Once both guns are shot, it dies only when both shields break.
+		// the grid is reused. Once both guns are shot, each by two lasers in one frame, it dies
+		// only when both shields break.
 		GridEnemy grid = BreakUntil<GridEnemy>();
 		foreach (Breakable part in grid.breakableParts) part.Break();
 		int shots = grid.shields[0].weapon.projectilesCount;
@@ -75,7 +76,17 @@ public class StageRuleTests
 		Play(2);
 		foreach (GridEnemyShield shield in grid.shields) Assert.True(shield.breakableWeapon.renderer.enabled);
 		Assert.True(grid.shields[0].weapon.projectilesCount > shots);
-		foreach (GridEnemyShield shield in grid.shields) shield.breakableWeapon.Break();
+		// Other enemies left where the reused grid stands are broken, so only its guns meet the lasers.
+		foreach (Enemy e in Live<Enemy>()) if (e != grid) foreach (Breakable part in e.breakableParts) part.Break();
+		List<Projectile> lasers = Live<Projectile>().FindAll(p => p.tag == "Untagged" && p.CurrentState == ProjectileStates.IDLE);
+		for (int i = 0; i < 4; i++)
+		{
+			Breakable gun = grid.shields[i / 2].breakableWeapon;
+			gun.lifePoints = 1;
+			lasers[i].Shoot(gun.transform.position - Vector3.forward * lasers[i].speed * Time.deltaTime, Vector3.forward);
+		}
+		Engine.Frame();
+		foreach (GridEnemyShield shield in grid.shields) Assert.True(shield.breakableWeapon.IsBroken());
 		grid.shields[0].breakable.Break();
 		Assert.Contains(grid, Spawned());
 		Assert.True(grid.shields[1].breakable.renderer.enabled);
