@@ -90,6 +90,7 @@ public class GameGlobals
 	
 	public static void SetGameState(GameStates state)
 	{
+		GameStates previousState = gameState;
 		// Leaving the paused state first unpauses audio, so every later state starts with the
 		// listener running unless it pauses it again.
 		switch(gameState)
@@ -153,9 +154,9 @@ public class GameGlobals
 				sceneManager.fadeScreen.FadeIn();
 				break;
 		}
-		// oldGameState holds the previous state, so ResumeOldState can return to it. Calling it
-		// twice swaps back and forth.
-		oldGameState = gameState;
+		// oldGameState holds the state this call left (not the PLAYING that SNAPPED_VIEW passes
+		// through), so ResumeOldState can return to it. Calling it twice swaps back and forth.
+		oldGameState = previousState;
 		gameState = state;
 	}
 	

@@ -198,8 +198,11 @@ public class StageRuleTests
 		Assert.True(AudioListener.pause);
 		GameGlobals.SetGameState(GameStates.SNAPPED_VIEW);
 		Assert.Equal(0, Time.timeScale);
+		// Leaving the snapped view goes back to the pause it came from, not to the PLAYING it passed.
 		GameGlobals.ResumeOldState();
-		Assert.Equal(GameStates.PLAYING, GameGlobals.GameState);
+		Assert.Equal(GameStates.PAUSED, GameGlobals.GameState);
+		Assert.Equal(0, Time.timeScale);
+		GameGlobals.SetGameState(GameStates.PLAYING);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(AudioListener.pause);
 	}
