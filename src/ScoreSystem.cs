@@ -133,9 +133,9 @@ public class ScoreSystem {
 			for (int i = 0; i < highscores.Length; ++i) {
 				highscores[i] = temp[i];
 			}
+			W8_Handler.ScoreChangedCallback();
 			return true;
 		}
-		W8_Handler.ScoreChangedCallback();
 		return false;
 	}
 	

@@ -66,6 +66,7 @@ public class StageJobTests
 		string toEnd = GameRun.ToPlay + "seconds 30\n";
 		GameRun record = new GameRun(toEnd + "screen\nclick SUBMIT SCORE\nseconds 1\nclick RESTART\nseconds 3\n", prefs: GameRun.Played);
 		Assert.InRange(Number(record.Screen(0), @"text score: \d+ @ (\d+)"), 660, 700);
+		Assert.Matches("best score: [1-9]", record.Output.Substring(0, record.Output.IndexOf("> screen")));
 		Assert.Contains("message box (buy/cancel)", record.Output);
 		Assert.Contains("This is the trial version", record.Output);
 		Assert.Equal(2, Regex.Matches(record.Output, "level loaded: stage1").Count);
