@@ -44,7 +44,7 @@ public class NotificationBar : MonoBehaviour
 			if( pos.y <= -1.0f )
 				Hide( true );
 		}
-		else if( Time.timeSinceLevelLoad - waitStartTime >= waitDuration )
+		else if( Time.time - waitStartTime >= waitDuration )
 			Hide( false );
 	}
 	
@@ -63,7 +63,7 @@ public class NotificationBar : MonoBehaviour
 		pos.z = 0.0f;
 		barTransform.position = pos;
 		
-		waitStartTime = Time.timeSinceLevelLoad;
+		waitStartTime = Time.time;
 		
 		guiMessage.enabled = true;
 		bar.enabled = true;

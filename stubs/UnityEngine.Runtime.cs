@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
+		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; private set; }
 
@@ -22,6 +23,7 @@ namespace UnityEngine
 			deltaTime = frameTime * timeScale;
 			realtimeSinceStartup += frameTime;
 			timeSinceLevelLoad += deltaTime;
+			time += deltaTime;
 			if (!AudioListener.pause) AudioListener.clock += frameTime;
 		}
 	}

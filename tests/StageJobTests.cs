@@ -97,8 +97,11 @@ public class StageJobTests
 	[Fact]
 	public void FlyingThroughAScoreGateUnlocksAnAchievementWithANotice()
 	{
-		GameRun run = new GameRun(GameRun.ToPlay + "tilt 0.5 0 -0.87\nseconds 1\ntilt 0 0 -1\nseconds 7\nscreen\n", prefs: GameRun.Played);
+		GameRun run = new GameRun(GameRun.ToPlay + "tilt 0.5 0 -0.87\nseconds 1\ntilt 0 0 -1\nseconds 7\nscreen\n"
+			+ "press Back\nseconds 1\nclick QUIT\nseconds 4\nshow Notification Bar\n", prefs: GameRun.Played);
 		Assert.Contains("gui text Notification Bar: ACHIEVEMENT UNLOCKED: BOOST", run.Screen(0));
+		// The bar, kept across the load, waits its two seconds in game time, not the new level's.
+		Assert.Matches(@"Notification Bar: position \(0\.5, -0\.[1-9]", run.Output);
 	}
 
 	[Fact]
