@@ -128,11 +128,11 @@ public class GameSettings
             data = PlayerPrefs.GetInt("invertY");
             if (data == 1) InvertAxis();
             int inputType = PlayerPrefs.GetInt("inputType");
-            // If the saved input differs from the ACCELEROMETERS default, the setter sets
-            // firstExecution back to true.
-            PreferredInput = (InputTypes) inputType;
+            // Set through the field: a loaded input is no change of controls, so firstExecution
+            // stays false.
+            preferredInput = (InputTypes) inputType;
 
-            // Read after PreferredInput so the stored value overrides the one the setter derived.
+            // touchControls comes from its own stored value.
             data = PlayerPrefs.GetInt("touchCtrl");
             if (data == 1) touchControls = true; else touchControls = false;
 

@@ -32,7 +32,8 @@ public class StageJobTests
 		Assert.InRange(Number(run.Output, @"crosshair: position \(([\d.]+)"), 1, 5.3f);
 		Assert.Contains("ship: position (8.0, -0.3, 230.5)", run.Output);
 
-		GameRun touch = new GameRun(GameRun.ToMainMenu + "click PLAY\nseconds 0.5\nclick NEXT\nseconds 0.5\nclick NEXT\nseconds 6\npress Fire1\ntouch 200 300 Began\n"
+		// Saved touch controls are no change of controls: PLAY goes straight to the game.
+		GameRun touch = new GameRun(GameRun.ToPlay + "touch 200 300 Began\n"
 			+ string.Concat(System.Linq.Enumerable.Repeat("touch 300 300 Moved\n", 20)) + "show ship\n", prefs: GameRun.Played + "inputType\t1\ntouchCtrl\t1\n");
 		Assert.Contains("ship: position (2.0, -0.3, 121.0), rotation (0.0, 0.0, 10.0)", touch.Output);
 	}
