@@ -61,6 +61,14 @@ public class StageRuleTests
 		Assert.True(Ship.TotalScore - score >= first.bonusScore);
 		Assert.DoesNotContain(first, Spawned());
 		Assert.IsType<FlyEnemy>(BreakUntil<FlyEnemy>());
+		// Fly and double enemies choose destinations within the play area: y from minY to maxY.
+		foreach (Enemy e in new Enemy[] { Spawned()[0], Live<DoubleEnemy>()[0] })
+			for (int i = 0; i < 20; i++)
+			{
+				e.GetType().GetMethod("ChooseDestination", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, null);
+				Vector3 destination = (Vector3)e.GetType().GetField("desiredPos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e);
+				Assert.InRange(destination.y, GameGlobals.gameArea.minY, GameGlobals.gameArea.maxY);
+			}
 
 		// A grid's guns are among its parts: broken in one wave, they render and shoot again when
 		// the grid is reused. Once both guns are shot, each by two lasers in one frame, it dies
