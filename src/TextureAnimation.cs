@@ -81,11 +81,11 @@ public class TextureAnimation : MonoBehaviour
 
 	/// <summary>
 	/// Visibility callbacks pause updates off screen; becoming visible re-enables only when the
-	/// state is STOPPED.
+	/// state is PLAYING.
 	/// </summary>
 	void OnBecameVisible()
 	{
-		if(currentState == TextureAnimationStates.STOPPED)
+		if(currentState == TextureAnimationStates.PLAYING)
 		{
 			enabled 				= true;
 		}
