@@ -30,6 +30,7 @@ public class DoubleEnemy : Enemy {
 		ChooseDestination();
 		RandomizeAttackRate();
 		elapsedAttackTime = 0.0f;
+		shieldSoundIndex = -1;
 		amount = 1.0f;
 		// The shield-covered part can't be hit until OpenShield.
 		breakableParts[2].breakableCollider.enabled = false;

@@ -36,6 +36,7 @@ using UnityEngine;
 		RandomizeAttackRate();
 		
 		elapsedAttackTime=0;
+		shieldSoundIndex=-1;
 		
 		SetState(GridEnemyStates.SPAWN);
 		

@@ -51,6 +51,7 @@ public class SimpleShooter : Enemy
 		shieldTransform.localEulerAngles = shieldClosedRotation;
 		
 		elapsedShieldTime = 0f;
+		shieldSoundIndex = -1;
 		shieldState = ShieldStates.CLOSED;
 		// The breakable part is only hittable once the shield starts opening.
 		breakableParts[0].breakableCollider.enabled = false;
