@@ -26,6 +26,9 @@ public class TakeScreenshot
 		screenshotTaken.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		RenderTexture.active 	= null;
 
-		return screenshotTaken.EncodeToPNG();
+		byte[] png = screenshotTaken.EncodeToPNG();
+		Object.Destroy(screenshotTaken);
+		Object.Destroy(renderTexture);
+		return png;
 	}
 }

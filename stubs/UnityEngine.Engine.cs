@@ -198,9 +198,9 @@ namespace UnityEngine
 			GameObject go = o as GameObject;
 			if (ReferenceEquals(go, null))
 			{
-				Component c = (Component)o;
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
+				o.destroyed = true;
+				Component c = o as Component;
+				if (!ReferenceEquals(c, null)) c.gameObject.components.Remove(c);
 				return;
 			}
 			if (go.destroyed) return;
