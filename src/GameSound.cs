@@ -44,8 +44,8 @@ public class GameSound
 		for(int i = 0; i < audioSources.Length; ++i)
 		{
 			audioSources[i].clip = this.clip;
-			// This sets the raw volume without the global sound volume, unlike Initialize.
-			audioSources[i].volume = this.volume;
+			// Scaled by the global sound volume, as in Initialize.
+			audioSources[i].volume = this.volume * GameSettings.soundVolume;
 			audioSources[i].pitch = this.pitch;
 		}
 	}
