@@ -323,6 +323,8 @@ public class PlayerShip : MonoBehaviour {
 		if (scoreMultiplier < 1) {
 			scoreMultiplier = 1;
 		}
+		// Adding 0 refreshes the integer part, the "X" text and the gauge, as in Start.
+		AddScoreMultiplier(0);
 		
 		// Updating GUI
 		GameGlobals.gui3D.playerHealth.SetPercentage(lifePoints);
