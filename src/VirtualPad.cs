@@ -105,6 +105,10 @@ public class VirtualPad : MonoBehaviour
 			leftStickLength	= Mathf.Min(1.0f, leftStickLength);
 			leftStick 	   *= leftStickLength;
 		}
+		else
+		{
+			leftStickLength = 0.0f;
+		}
 	}
 
 	void UpdatePcController()
@@ -172,6 +176,10 @@ public class VirtualPad : MonoBehaviour
 			if(Mathf.Abs(leftStick.x) < 0.1f)	leftStick.x = 0.0f;
 			if(Mathf.Abs(leftStick.y) < 0.1f)	leftStick.y = 0.0f;
 		}		
+		else
+		{
+			leftStickLength = 0.0f;
+		}
 	}
 
 	public static bool GetButtonDown(string id)
