@@ -20,8 +20,8 @@ public class GameSettings
         get { return preferredInput; }
         set
         {
-            // Any change sets firstExecution, even during Load, where it runs after firstExecution
-            // was cleared.
+            // Any change sets firstExecution. Load sets the saved input through the field, so
+            // loading counts as no change.
             if (value != preferredInput)
             {
                 firstExecution = true;
