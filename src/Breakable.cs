@@ -85,8 +85,7 @@ public class Breakable : MonoBehaviour {
         collider.enabled = false;
         if (renderer != null) renderer.enabled = false;
         enabled = false;
-        Transform emitterTransform = Instantiate(destroyEmitterPrefab, transform.position, 
-            Quaternion.identity) as Transform;
+        Instantiate(destroyEmitterPrefab, transform.position, Quaternion.identity);
         GameGlobals.audioManager.explosionSound.Play(breakableTransform.position);
 
         // Bonus spawns only within 30 units of the player along z unless forced; the integer range

@@ -71,8 +71,7 @@ public class ControlsMenu : Menu3D, UnityEngine.IUnitySerializable
   
   public override void OnButtonClick(Button3D button)
   {
-    string id = button.text_ID;
-    switch (id)
+    switch (button.text_ID)
     {
       case "BACK":
         owner.SetMenu(MenuTypes.OPTIONS);
@@ -88,8 +87,7 @@ public class ControlsMenu : Menu3D, UnityEngine.IUnitySerializable
     // in CheckBox3D.OnMouseDown.
     UncheckAll();
     checkBox.Checked = true;
-    string id = checkBox.text_ID;
-    switch (id)
+    switch (checkBox.text_ID)
     {
       //===============CONTROLS==========================
       case "TOUCH_CTRLS":

@@ -35,8 +35,7 @@ public class CreditsMenu : Menu3D, UnityEngine.IUnitySerializable
   
   public override void OnButtonClick(Button3D button)
   {
-    string id = button.text_ID;
-    switch (id)
+    switch (button.text_ID)
     {
       case "BACK":
         owner.SetMenu(MenuTypes.MAIN);

@@ -40,8 +40,7 @@ public class EndMenu : Menu3D, UnityEngine.IUnitySerializable
     {
       Object.Destroy(SendToLeaderboard.gameObject);
       submitButton = null;
-      UnityEngine.TextMesh tempMesh = bestScore;
-      tempMesh.text = LocalizationSystem.GetString("BEST_SCORE") + ": " + ScoreSystem.GetTopScore();
+      bestScore.text = LocalizationSystem.GetString("BEST_SCORE") + ": " + ScoreSystem.GetTopScore();
     }
     else
     {
@@ -110,8 +109,7 @@ public class EndMenu : Menu3D, UnityEngine.IUnitySerializable
   
   public override void OnButtonClick(Button3D button)
   {
-    string id = button.text_ID;
-    switch (id)
+    switch (button.text_ID)
     {
       case "SUBMIT_SCORE":
         if (command == Commands.NULL)

@@ -356,7 +356,7 @@ public class PlayerShip : MonoBehaviour {
 		Disable();
 		GameGlobals.gui3D.dangerIconRenderer.enabled = false;
 		
-		Transform explosionTransform = Instantiate(destroyEmitterPrefab, shipTransform.position, Quaternion.identity) as Transform;
+		Instantiate(destroyEmitterPrefab, shipTransform.position, Quaternion.identity);
 		
 		// creating buffer for explosion position adjustment
 		Vector3 explosionPos	= shipCamera.cameraTransform.position;
