@@ -51,7 +51,7 @@ public class EnemyCategory : IUnitySerializable {
 	/// </summary>
 	public virtual void Unity_Serialize()
 	{
-		UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject((object)enemyPrefab);
+		UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject(enemyPrefab);
 		UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(maxInstances);
 		UnityEngine.Serialization.SerializedStateWriter.Instance.WriteSingle(minSpawnRate);
 		UnityEngine.Serialization.SerializedStateWriter.Instance.WriteSingle(maxSpawnRate);
@@ -64,7 +64,7 @@ public class EnemyCategory : IUnitySerializable {
 			UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(instances.Length);
 			for (int i = 0; i < instances.Length; i++)
 			{
-				UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject((object)instances[i]);
+				UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject(instances[i]);
 			}
 		}
 	}

@@ -155,8 +155,8 @@ public class Level : IUnitySerializable {
 		if (obstaclePool == null)
 			return;
 		
-		for (int i = 0; i < obstaclePool.Count; --i, ++i) {
-			GameObject.Destroy(obstaclePool[i].gameObject as Object);
+		for (int i = 0; i < obstaclePool.Count; ) {
+			GameObject.Destroy(obstaclePool[i].gameObject);
 			obstaclePool.RemoveAt(i);
 		}
 		
@@ -168,8 +168,8 @@ public class Level : IUnitySerializable {
 		if (tunnelsPool == null)
 			return;
 		
-		for (int i = 0; i < tunnelsPool.Count; --i, ++i) {
-			GameObject.Destroy(tunnelsPool[i].gameObject as Object);
+		for (int i = 0; i < tunnelsPool.Count; ) {
+			GameObject.Destroy(tunnelsPool[i].gameObject);
 			tunnelsPool.RemoveAt(i);
 		}
 		

@@ -258,7 +258,7 @@ public class PlayerShip : MonoBehaviour {
 		shootRay.origin = newPosition;
 		// A 5-unit sphere is cast 100 units along +Z on the enemy layer. The crosshair snaps fast
 		// to a hit; otherwise it drifts slowly to 60 units ahead.
-		if (Physics.SphereCast(shootRay, 5.0f, out hitInfo, 100.0f, (int)GameGlobals.sceneManager.enemyLayer)) {
+		if (Physics.SphereCast(shootRay, 5.0f, out hitInfo, 100.0f, GameGlobals.sceneManager.enemyLayer)) {
         	crosshair.position = Vector3.Lerp(crosshair.position, hitInfo.point, 10.0f * Time.deltaTime);
 		}
 		else {

@@ -243,10 +243,9 @@ public class SceneManager : MonoBehaviour
         if(!healthBonusRequired)
         {
             healthBonusRequired = true;
-            // The integer division is done before the cast, so the factor is 0 before the last
-            // level and clamps to 0.5; on the last level it is 1, giving 5 to 20 seconds instead
-            // of 2.5 to 10.
-            healthBonusCheckRate = UnityEngine.Random.Range(5.0f, 20.0f) * Mathf.Max(0.5f, (float)((currentLevelIndex+1) / levels.Length));
+            // The division is an integer one, so the factor is 0 before the last level and clamps
+            // to 0.5; on the last level it is 1, giving 5 to 20 seconds instead of 2.5 to 10.
+            healthBonusCheckRate = UnityEngine.Random.Range(5.0f, 20.0f) * Mathf.Max(0.5f, (currentLevelIndex+1) / levels.Length);
             healthBonusCheckTime = Time.timeSinceLevelLoad;
         }
     }

@@ -59,7 +59,7 @@ public class ScoreSystem {
 		
 		SortScores();
 		for (int i = 0; i < highscores.Length; ++i) {
-			PlayerPrefs.SetInt("score" + i, (int)highscores[i].score);
+			PlayerPrefs.SetInt("score" + i, highscores[i].score);
 		}
 		PlayerPrefs.Save();
 	}

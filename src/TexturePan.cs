@@ -18,8 +18,8 @@ public class TexturePan : MonoBehaviour
 		materials		= renderer.materials;
 		// The wrap limits come from the first material's texture size, in texels, while the offset
 		// is in UV units.
-		textureSize.x	= (float)materials[0].mainTexture.width;
-		textureSize.y	= (float)materials[0].mainTexture.height;
+		textureSize.x	= materials[0].mainTexture.width;
+		textureSize.y	= materials[0].mainTexture.height;
 	}
 
 	void Update()
