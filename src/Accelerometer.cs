@@ -17,10 +17,10 @@ public static class Accelerometer
         
 		// Axes switched off are zeroed first so they don't tilt the calibration; this rotation
 		// maps the resting -Z direction onto the current reading.
-		Quaternion rotateQuaternion = Quaternion.FromToRotation(new Vector3(0.0f, 0.0f, -1.0f), fixedAcceleration);
+		Quaternion rotateQuaternion = Quaternion.FromToRotation(Vector3.back, fixedAcceleration);
         // The inverse undoes that rotation, so holding the device as it was at calibration reads
         // as pointing along -Z.
-        calibrationMatrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, new Vector3(1.0f, 1.0f, 1.0f)).inverse;
+        calibrationMatrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, Vector3.one).inverse;
     }
 
     public static void SetDeadZone(float x, float y, float z)

@@ -83,9 +83,9 @@ public class MainMenuManager : MonoBehaviour
 		howToPlayMenu.owner = this;
 		creditsMenu.owner = this;
 		
-		// Every MenuTypes value used as an index must be below 8. Slots left unfilled stay null,
+		// Every MenuTypes value used as an index must be below COUNT. Slots left unfilled stay null,
 		// and HideAllMenu skips them.
-		menuArray = new Menu3D[8];
+		menuArray = new Menu3D[(int)MenuTypes.COUNT];
 		
 		menuArray[(int)MenuTypes.MAIN] = mainMenu;
 		menuArray[(int)MenuTypes.HIGHSCORES] = highscoresMenu;
