@@ -94,7 +94,7 @@ public class PlayerShip : MonoBehaviour {
 		VirtualPad.singleton.ComputeStickRadius();
 	}
 	
-	void SetImputVectorFromAccelerometer () {
+	void SetInputVectorFromAccelerometer () {
 		// Get the acceleration values
 		Accelerometer.GetAcceleration(ref accel);
 		
@@ -124,7 +124,7 @@ public class PlayerShip : MonoBehaviour {
 		switch (GameGlobals.GameState) {
 			case GameStates.PLAYING :
 				if (useAccelerometers) {
-					SetImputVectorFromAccelerometer();
+					SetInputVectorFromAccelerometer();
 					moveDirection = inputVector;
 				}
 				else {

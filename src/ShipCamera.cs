@@ -108,11 +108,10 @@ public class ShipCamera : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reuses the stored shake with new settings. Here the third argument is passed as the
-	/// duration.
+	/// Reuses the stored shake with new settings.
 	/// </summary>
-	public void Shake(float strength, float frequency, float fadeSpeed) {
-		shake.Set(strength, frequency, fadeSpeed);
+	public void Shake(float strength, float frequency, float duration) {
+		shake.Set(strength, frequency, duration);
 		shake.Play();
 	}
 
