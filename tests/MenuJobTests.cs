@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 13: the splash and the menus, through the example program.</summary>
+/// <summary>The splash and the menus, through the example program.</summary>
 public class MenuJobTests
 {
 	const string Wait = "seconds 0.5\n";
@@ -136,7 +136,7 @@ public class MenuJobTests
 	}
 }
 
-/// <summary>Job 10, in this process: the code hides the game services buttons, so the menu is opened here.</summary>
+/// <summary>The game services screen, in this process: the code hides the game services buttons, so the menu is opened here.</summary>
 public class GameServicesJobTest
 {
 	[Fact]

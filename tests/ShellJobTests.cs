@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 25 to 30: the shell's calls, the screenshot, the store page, pads, touch and sound.</summary>
+/// <summary>The shell's calls, the screenshot, the store page, pads, touch and sound.</summary>
 public class ShellJobTests
 {
 	const string Wait = "seconds 0.5\n";

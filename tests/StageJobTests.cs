@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14 to 24: playing stage1, through the example program.</summary>
+/// <summary>Playing stage1, through the example program.</summary>
 public class StageJobTests
 {
 	static float Number(string text, string pattern)

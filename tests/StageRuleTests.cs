@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17, 18, 19 and 24, and the rules of play, in this process.</summary>
+/// <summary>The course, enemies, pick-ups, saving and the rules of play, in this process.</summary>
 public class StageRuleTests
 {
 	static PlayerShip Ship { get { return GameGlobals.playerShip; } }
